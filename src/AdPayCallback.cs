@@ -30,4 +30,17 @@ public class AdPayCallback : MonoBehaviour
             callback(true);
         }
     }
+
+    /// <summary>
+    /// The pay SDK's answer: "1" paid, anything else not paid; the callback runs at most once.
+    /// </summary>
+    public void handleResult(string result)
+    {
+        Debug.Log("+++AdPayCallback handleResult: " + result);
+        if (callback != null)
+        {
+            callback(result == "1");
+            callback = null;
+        }
+    }
 }
