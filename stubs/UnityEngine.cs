@@ -82,8 +82,7 @@ namespace UnityEngine
         /// </summary>
         public void StartCoroutine(string methodName, object value = null)
         {
-            MethodInfo method = GetType().GetMethod(methodName, Engine.AnyMethod);
-            Engine.Resume((IEnumerator)method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value }));
+            Engine.Resume((IEnumerator)(value == null ? Engine.Send(this, methodName) : Engine.Send(this, methodName, value)));
         }
     }
 
@@ -179,17 +178,16 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        internal const BindingFlags AnyMethod = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         internal static Queue<string[]> messages = new Queue<string[]>();
         static List<KeyValuePair<float, IEnumerator>> waiting = new List<KeyValuePair<float, IEnumerator>>();
 
-        internal static void Send(object target, string methodName, params object[] args)
+        /// <summary>
+        /// Calls the named method, private ones included, when the target has it.
+        /// </summary>
+        internal static object Send(object target, string methodName, params object[] args)
         {
-            MethodInfo method = target.GetType().GetMethod(methodName, AnyMethod);
-            if (method != null)
-            {
-                method.Invoke(target, args);
-            }
+            MethodInfo method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return method == null ? null : method.Invoke(target, args);
         }
 
         internal static void Resume(IEnumerator routine)

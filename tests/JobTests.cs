@@ -163,7 +163,7 @@ public class JobTests
         Assert.Equal(0, Count("showMissionSelectIcon"));
         Engine.Frame(0.2f);
         Assert.Equal(1, Count("showMissionSelectIcon"));
-        while (ads.curIconName != "Get4N2OIcon")
+        for (int i = 0; i < 100 && ads.curIconName != "Get4N2OIcon"; i++)
         {
             ads.showMissionSelectIcon();
         }
