@@ -10,7 +10,7 @@ public class Adunion4Unity
 
     private AndroidJavaClass mAndroidAdClass;
     private AndroidJavaClass mAndroidPayClass;
-    private AndroidJavaObject mAdnroidGameObj;
+    private AndroidJavaObject mAndroidGameObj;
     private AndroidJavaObject mActivity;
     private AndroidJavaObject mWindow;
 
@@ -46,7 +46,7 @@ public class Adunion4Unity
     {
         if (mAndroidAdClass == null)
         {
-            mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+            mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
         }
 
         if (mAndroidPayClass == null)
@@ -252,7 +252,7 @@ public class Adunion4Unity
     }
 
     //私有域名名称
-    private readonly string AdndroidAdPackageName = "com.sdkUnityH.UnityApiNovH";
+    private readonly string AndroidAdClassName = "com.sdkUnityH.UnityApiNovH";
     private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
     private readonly string AndroidPayClassName = "pay.unity.UnityPayNovH";
 
