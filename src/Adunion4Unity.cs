@@ -259,12 +259,9 @@ public class Adunion4Unity
     //服务器时间
     public long getFakeServerTime()
     {
-        // Seconds since 1970 from the local clock, with no time zone conversion; ticks are 100 ns,
-        // so 10,000,000 ticks make one second.
-        long timeNsec;
+        // Seconds since 1970 from the local clock, with no time zone conversion.
         System.DateTime dateStart = new System.DateTime(1970, 1, 1);
-        timeNsec = (System.DateTime.Now - dateStart).Ticks / 10000000;
-        return timeNsec;
+        return (System.DateTime.Now - dateStart).Ticks / System.TimeSpan.TicksPerSecond;
     }
 
     //Toast
